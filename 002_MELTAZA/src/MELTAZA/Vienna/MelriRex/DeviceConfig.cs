@@ -47,7 +47,7 @@ namespace MELTAZA.Vienna.MelriRex
         #endregion Properties
     }
 
-    public class DeviceTiming
+    public class DeviceTimingStruct
     {
         #region Members
         
