@@ -58,12 +58,20 @@ namespace MELTAZA.Tests
         }
 
         /// <summary>
+        /// Saves Alpha as the last device, as an earlier connection leaves it
+        /// </summary>
+        void SaveLastDevice()
+        {
+            driver.PortSettings.BluetoothAddress = Alpha;
+            driver.PortSettings.BluetoothName = "DynamicArm Alpha";
+        }
+
+        /// <summary>
         /// Calls the saved device and answers as a device that connects
         /// </summary>
         void ConnectLastDevice()
         {
-            driver.PortSettings.BluetoothAddress = Alpha;
-            driver.PortSettings.BluetoothName = "DynamicArm Alpha";
+            SaveLastDevice();
             SetUpDongle("SET BT AUTH *");
             Dongle("CALL " + Alpha + " 1101 RFCOMM");
             Dongle("CALL 0", "CONNECT 0 RFCOMM 1 " + Alpha, "bionic_link ready");
@@ -108,8 +116,7 @@ namespace MELTAZA.Tests
         public void LastDeviceIsCalledFirstWithThePinAndAFailedCallFallsBackToAnInquiry()
         {
             driver.PortSettings.BluetoothAuthPin = " 1234 ";
-            driver.PortSettings.BluetoothAddress = Alpha;
-            driver.PortSettings.BluetoothName = "DynamicArm Alpha";
+            SaveLastDevice();
             SetUpDongle("SET BT AUTH * 1234");
             Assert.Equal(ConnectionState.BT_CallingDevice, driver.GetConnectionState());
 
@@ -166,8 +173,7 @@ namespace MELTAZA.Tests
         [Fact]
         public void StopWhileCallingWaitsForTheCallToEnd()
         {
-            driver.PortSettings.BluetoothAddress = Alpha;
-            driver.PortSettings.BluetoothName = "DynamicArm Alpha";
+            SaveLastDevice();
             SetUpDongle("SET BT AUTH *");
             Dongle("CALL " + Alpha + " 1101 RFCOMM");
             port.Calls.Clear();
