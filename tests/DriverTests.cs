@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Text;
+using System.Threading;
 using System.Windows.Forms;
 using MELTAZA.Vienna.MelriRex;
 using Xunit;
@@ -22,7 +23,7 @@ namespace MELTAZA.Tests
 
         public void EVRIMEX_SwitchedMode2CommandMode() { Calls.Add("CommandMode"); }
         public void EVRIMEX_SwitchedMode2DataMode() { Calls.Add("DataMode"); }
-        public void EVRIMEX_Switch2CmdMode() { Calls.Add("DTR"); }
+        public void EVRIMEX_Switch2CmdMode(bool high) { Calls.Add(high ? "DTR high" : "DTR low"); }
         public void EVRIMEX_Send2Adapter(string data) { Calls.Add("Send " + data); }
         public void EVRIMEX_StopPortComm() { Calls.Add("Stop"); }
     }
@@ -148,11 +149,13 @@ namespace MELTAZA.Tests
             port.Calls.Clear();
 
             driver.StopBluetoothConnection();
-            Assert.Equal(new[] { "CommandMode", "DTR" }, port.Calls);
+            Assert.Equal(new[] { "CommandMode", "DTR low" }, port.Calls);
             Dongle("READY.");
             Dongle("CLOSE 0", "NO CARRIER 0 ERROR 0");
 
-            Assert.Equal(new[] { "CommandMode", "DTR", "Send CLOSE 0", "Stop" }, port.Calls);
+            Assert.Equal(new[] { "CommandMode", "DTR low", "Send CLOSE 0", "Stop" }, port.Calls);
+            driver.SwitchDTR(true);
+            Assert.Equal("DTR high", port.Calls.Last());
         }
 
         [Fact]
@@ -187,6 +190,33 @@ namespace MELTAZA.Tests
         }
 
         [Fact]
+        public void TimeoutWaitsForTheFrameThatAnotherThreadHandles()
+        {
+            SaveLastDevice();
+            SetUpDongle("SET BT AUTH *");
+            Dongle("CALL " + Alpha + " 1101 RFCOMM");
+            Dongle("CALL 0", "CONNECT 0 RFCOMM 1 " + Alpha);
+            driver.StopBluetoothConnection();
+            int callsBefore = -1, callsAfter = -2;
+            driver.ConnectionStateChanged += (sender, e) =>
+            {
+                if (e.NewState != ConnectionState.BT_BluetoothUp) return;
+                callsBefore = port.Calls.Count;
+                Thread.Sleep(2000);
+                callsAfter = port.Calls.Count;
+            };
+
+            var receiver = new Thread(() => Dongle("bionic_link ready"));
+            receiver.Start();
+            while (receiver.IsAlive)
+            {
+                Application.DoEvents();
+            }
+
+            Assert.Equal(callsBefore, callsAfter);
+        }
+
+        [Fact]
         public void LinkLossCallsTheLastDeviceAgain()
         {
             ConnectLastDevice();
@@ -211,7 +241,7 @@ namespace MELTAZA.Tests
             }
 
             Assert.Equal(ConnectionState.BT_ForceCmdMode, driver.GetConnectionState());
-            Assert.Equal(new[] { "Send LIST", "DTR" }, port.Calls);
+            Assert.Equal(new[] { "Send LIST", "DTR low" }, port.Calls);
             Dongle("READY.");
             Assert.Equal(new[] { "LIST", "LIST" }, port.Sent);
         }

@@ -121,9 +121,13 @@ namespace BluetoothConnect
             Console.WriteLine("Dongle in data mode");
         }
 
-        public void EVRIMEX_Switch2CmdMode()
+        public void EVRIMEX_Switch2CmdMode(bool high)
         {
-            adapter.EVRIMEX_Switch2CmdMode();
+            // The adapter offers only the DTR pulse that puts the dongle in command mode
+            if (!high)
+            {
+                adapter.EVRIMEX_Switch2CmdMode();
+            }
         }
 
         public void EVRIMEX_Send2Adapter(string data)

@@ -4,7 +4,8 @@
  * class "Ports". Built as libsetupapi.so, which Mono loads for setupapi.dll.
  *
  * The present ports are the links "comN" in the folder named by COMPORTS_DIR whose target exists;
- * the friendly name of each is its link target followed by " (COMn)".
+ * the friendly name of each is its link target followed by " (COMn)". As on Windows, a device set's
+ * handle is an address, and a device record must give this platform's size in cbSize.
  */
 #include <dirent.h>
 #include <stdint.h>
@@ -23,6 +24,8 @@
 typedef struct { uint32_t data1; uint16_t data2, data3; uint8_t data4[8]; } GUID;
 
 typedef struct { int number; char target[512]; } port;
+
+typedef struct { uint32_t cbSize; GUID ClassGuid; uint32_t DevInst; uintptr_t Reserved; } SP_DEVINFO_DATA;
 
 typedef struct {
     int used;
@@ -88,32 +91,39 @@ intptr_t SetupDiGetClassDevsA(const GUID *guid, uint32_t enumerator, void *windo
     if (folder != NULL)
         closedir(folder);
     qsort(set->ports, set->count, sizeof set->ports[0], by_number);
-    return handle + 1;
+    return (intptr_t)set;
 }
 
 static device_set *find_set(intptr_t handle)
 {
-    if (handle < 1 || handle > MAX_SETS || !sets[handle - 1].used)
+    uintptr_t offset = (uintptr_t)handle - (uintptr_t)sets;
+
+    if (offset >= sizeof sets || offset % sizeof sets[0] != 0 || !sets[offset / sizeof sets[0]].used)
         return NULL;
-    return &sets[handle - 1];
+    return &sets[offset / sizeof sets[0]];
 }
 
-int SetupDiEnumDeviceInfo(intptr_t handle, uint32_t index, void *device_info)
+static int sized(const SP_DEVINFO_DATA *device_info)
+{
+    return device_info != NULL && device_info->cbSize == sizeof *device_info;
+}
+
+int SetupDiEnumDeviceInfo(intptr_t handle, uint32_t index, SP_DEVINFO_DATA *device_info)
 {
     device_set *set = find_set(handle);
 
-    if (set == NULL || index >= (uint32_t)set->count)
+    if (set == NULL || !sized(device_info) || index >= (uint32_t)set->count)
         return 0;
     set->current = (int)index;
     return 1;
 }
 
-int SetupDiGetDeviceRegistryPropertyA(intptr_t handle, void *device_info, uint32_t property,
+int SetupDiGetDeviceRegistryPropertyA(intptr_t handle, SP_DEVINFO_DATA *device_info, uint32_t property,
                                       uint32_t data_type, char *buffer, uint32_t size, void *required)
 {
     device_set *set = find_set(handle);
 
-    if (set == NULL || set->current >= set->count || size == 0)
+    if (set == NULL || !sized(device_info) || set->current >= set->count || size == 0)
         return 0;
     if (property == SPDRP_FRIENDLYNAME)
         snprintf(buffer, size, "%s (COM%d)", set->ports[set->current].target, set->ports[set->current].number);

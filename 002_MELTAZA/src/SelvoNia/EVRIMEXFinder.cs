@@ -22,7 +22,7 @@ namespace SelvoNia
 			public int cbSize;
 			public Guid ClassGuid;
 			public Int32 DevInst;
-			public ulong Reserved;
+			public IntPtr Reserved;
 		}
 
 
@@ -124,10 +124,10 @@ namespace SelvoNia
 				// DIGCF_PRESENT limits the list to devices currently attached.
 				hInfoSet = SetupDiGetClassDevsA (ref guids [devClassGuidNo], 0, IntPtr.Zero, DIGCF_PRESENT);
 
-				// invalid handle ( -1 ) and last call was unsuccessfull
-				if (hInfoSet.ToInt32 () == -1 && !success)
+				// invalid handle ( -1 ): no devices of this guid, go on with the next one
+				if (hInfoSet.ToInt64 () == -1)
 				{
-					return null;
+					continue;
 				}
 
 				uint loopCounter = 0;
@@ -136,10 +136,10 @@ namespace SelvoNia
 				while (true)
 				{
 					// reset every loop cycle
-					DevInfoData.cbSize	= 28;
+					DevInfoData.cbSize	= Marshal.SizeOf (DevInfoData);
 					DevInfoData.DevInst	= 0;
 					DevInfoData.ClassGuid = Guid.Empty;
-					DevInfoData.Reserved = 0;
+					DevInfoData.Reserved = IntPtr.Zero;
  
 					// Indices run from 0 upward; the first failing index ends the list for this
 					// GUID.
@@ -184,10 +184,8 @@ namespace SelvoNia
 
 						if (!success)
 						{
-							// A device with neither property ends enumeration for this GUID; later
-							// devices of it are not listed.
-							SetupDiDestroyDeviceInfoList (hInfoSet);
-							break;
+							// A device with neither property is skipped like one with an empty name.
+							stringBuilder.Length = 0;
 						}
 					}
 

@@ -17,9 +17,10 @@ namespace MELTAZA.Vienna.MelriRex
         void EVRIMEX_SwitchedMode2DataMode();
 
         /// <summary>
-        /// Switches the dongle to command mode through the DTR line
+        /// Sets the DTR line: false sets it low/on, which switches the dongle to command mode, true
+        /// sets it high/off
         /// </summary>
-        void EVRIMEX_Switch2CmdMode();
+        void EVRIMEX_Switch2CmdMode(bool high);
 
         /// <summary>
         /// Sends a command line to the dongle

@@ -159,9 +159,7 @@ namespace MELTAZA.Vienna.MelriRex
         {
             if (m_IPortController != null)
             {
-                // high is not passed on, so this call is the same whichever value the caller
-                // gives.
-                m_IPortController.EVRIMEX_Switch2CmdMode();
+                m_IPortController.EVRIMEX_Switch2CmdMode(high);
             }
         }
 

@@ -277,8 +277,8 @@ namespace MELTAZA.Vienna.MelriRex
 		}
 
 		/// <summary>
-		/// Frames are parsed under lock(this), the same lock Disconnect takes. The timeout handler
-		/// does not take it.
+		/// Frames are parsed under lock(this), the same lock Disconnect and the timeout handler
+		/// take.
 		/// </summary>
 		public void ProcessDongleFeedback1(byte[] data)
 		{
@@ -908,106 +908,109 @@ namespace MELTAZA.Vienna.MelriRex
 		}
 
 		/// <summary>
-		/// The timeout handler runs outside lock(this), so it can overlap with
+		/// The timeout handler takes lock(this) too, so it does not overlap with
 		/// ProcessDongleFeedback1.
 		/// </summary>
 		void dongleCmd_CmdTimeoutTick(object sender, EventArgs e)
 		{
-			// stop timer
-			dongleCmd.ClearCmdTimeout();
-
-			StdLogFile.LogFile.Log(this.connectionState + ": Timeout (Cmd: " + dongleCmd.LastCmd.Cmd + ", State: " + dongleCmd.Status + ", Proc: " + dongleCmd.ProcessingState + ")");
-
-			switch (connectionState)
+			lock (this)
 			{
-				case (ConnectionState.BT_ConnectingDongle):
+				// stop timer
+				dongleCmd.ClearCmdTimeout();
 
-					// didnt work, so lets go into cmd mode and try to restart
-					// connecting
-					SetConnectionState(ConnectionState.BT_ForceCmdMode);
-					SwitchToCmdMode();
+				StdLogFile.LogFile.Log(this.connectionState + ": Timeout (Cmd: " + dongleCmd.LastCmd.Cmd + ", State: " + dongleCmd.Status + ", Proc: " + dongleCmd.ProcessingState + ")");
 
-					break;
-				case (ConnectionState.BT_ForceCmdMode):
+				switch (connectionState)
+				{
+					case (ConnectionState.BT_ConnectingDongle):
 
-					SetConnectionState(ConnectionState.BT_ConnectingDongle);
-					dongleCmd.Reset();
-					SendCmdToBTDongle(DongleCommands.List);
+						// didnt work, so lets go into cmd mode and try to restart
+						// connecting
+						SetConnectionState(ConnectionState.BT_ForceCmdMode);
+						SwitchToCmdMode();
 
-					break;
-				case (ConnectionState.BT_CallingDevice):
+						break;
+					case (ConnectionState.BT_ForceCmdMode):
 
-					// In state 1, no greeting before the timeout still counts as a connection, so
-					// data mode begins.
-					if (dongleCmd.ProcessingState == 1)
-					{
-						if (cancelRequest)
+						SetConnectionState(ConnectionState.BT_ConnectingDongle);
+						dongleCmd.Reset();
+						SendCmdToBTDongle(DongleCommands.List);
+
+						break;
+					case (ConnectionState.BT_CallingDevice):
+
+						// In state 1, no greeting before the timeout still counts as a connection, so
+						// data mode begins.
+						if (dongleCmd.ProcessingState == 1)
 						{
-							SetConnectionState(ConnectionState.BT_BluetoothUp);
-							SetConnectionState(ConnectionState.Connecting);
+							if (cancelRequest)
+							{
+								SetConnectionState(ConnectionState.BT_BluetoothUp);
+								SetConnectionState(ConnectionState.Connecting);
 
-							this.Disconnect();
+								this.Disconnect();
+							}
+							else
+							{
+								// connection was seemingly successfully established
+								dongleCmd.Reset();
+
+								SetConnectionState(ConnectionState.BT_BluetoothUp);
+								SetConnectionState(ConnectionState.Connecting);
+                            
+								drv.InitForDataMode();
+							}
 						}
 						else
 						{
-							// connection was seemingly successfully established
-							dongleCmd.Reset();
-
-							SetConnectionState(ConnectionState.BT_BluetoothUp);
-							SetConnectionState(ConnectionState.Connecting);
-                            
-							drv.InitForDataMode();
+							// Retries only if no echo ever came back. Once the call has been accepted,
+							// timeouts are ignored here.
+							if((dongleCmd.Status == DongleCmdStatus.CmdSent) && (dongleCmd.ProcessingState == 0)) // after CmdAccepted, the timeouts are not to be evaluated anymore
+							{
+								// retry using connect command
+								dongleCmd.Reset();
+								SendCmdToBTDongle(dongleCmd.LastCmd);
+							}
 						}
-					}
-					else
-					{
-						// Retries only if no echo ever came back. Once the call has been accepted,
-						// timeouts are ignored here.
-						if((dongleCmd.Status == DongleCmdStatus.CmdSent) && (dongleCmd.ProcessingState == 0)) // after CmdAccepted, the timeouts are not to be evaluated anymore
-						{
-							// retry using connect command
-							dongleCmd.Reset();
-							SendCmdToBTDongle(dongleCmd.LastCmd);
-						}
-					}
 
-					break;
-				case (ConnectionState.BT_SwitchingToCmdMode):
+						break;
+					case (ConnectionState.BT_SwitchingToCmdMode):
 
-					dongleCmd.Reset();
+						dongleCmd.Reset();
 
-					SetConnectionState(ConnectionState.BT_ClosingBluetooth);
-					SendCmdToBTDongle(DongleCommands.CloseConnection);
-					break;
-				case (ConnectionState.BT_ClosingBluetooth):
+						SetConnectionState(ConnectionState.BT_ClosingBluetooth);
+						SendCmdToBTDongle(DongleCommands.CloseConnection);
+						break;
+					case (ConnectionState.BT_ClosingBluetooth):
 
-					dongleCmd.Reset();
+						dongleCmd.Reset();
 
-					Disconnect();
+						Disconnect();
 
-					break;
-				case (ConnectionState.BT_Inquiry):
+						break;
+					case (ConnectionState.BT_Inquiry):
 
-					dongleCmd.Reset();
+						dongleCmd.Reset();
 
-					SetConnectionState(ConnectionState.BT_CancelInquiry);
-					SendCmdToBTDongle(DongleCommands.InquiryCancel);
+						SetConnectionState(ConnectionState.BT_CancelInquiry);
+						SendCmdToBTDongle(DongleCommands.InquiryCancel);
 
-					break;
-				case (ConnectionState.BT_GetNames):
+						break;
+					case (ConnectionState.BT_GetNames):
 
-					dongleCmd.Reset();
+						dongleCmd.Reset();
 
-					SetConnectionState(ConnectionState.BT_Inquiry);
-					SendCmdToBTDongle(DongleCommands.InquiryAddress);
+						SetConnectionState(ConnectionState.BT_Inquiry);
+						SendCmdToBTDongle(DongleCommands.InquiryAddress);
 
-					break;
-				// Any other state simply resends the last command.
-				default:
+						break;
+					// Any other state simply resends the last command.
+					default:
 
-					dongleCmd.Reset();
-					SendCmdToBTDongle(dongleCmd.LastCmd);
-					break;
+						dongleCmd.Reset();
+						SendCmdToBTDongle(dongleCmd.LastCmd);
+						break;
+				}
 			}
 		}
 

@@ -77,6 +77,7 @@ namespace MELTAZA.Vienna.MelriRex.Common
 				// the registry.
 				RegistryKey regKey	= Registry.CurrentUser.CreateSubKey (regLocation);
 				byte [] var			= (byte[])regKey.GetValue ("LogControl");
+				regKey.Close ();
 
 				// Logging is on only when the value is a byte array equal in length and content to
 				// control; any other type or content leaves it off.

@@ -8,7 +8,7 @@ namespace MELTAZA.Vienna.MelriRex.Common
 	/// <summary>
 	/// Summary description for StdLogFile.
 	/// </summary>
-	public class StdLogFile: LogFile 
+	public class StdLogFile: LogFile, IDisposable 
 	{
 		private const string STD_FILE_NAME			= @"MelriRexLog.log";
 		/// <summary>
@@ -106,6 +106,10 @@ namespace MELTAZA.Vienna.MelriRex.Common
 		{
 			lock (this) 
 			{
+				if (flushTimer != null)
+				{
+					flushTimer.Dispose ();
+				}
 				base.Close();
 				// The writer must be closed first so the file is complete and not held open while
 				// it is rewritten.
@@ -171,8 +175,8 @@ namespace MELTAZA.Vienna.MelriRex.Common
 				// is cut to 5MB
 				st = new FileStream (filename, FileMode.Open);
 				TextReader tr = new StreamReader (st);
-				// Text is re-encoded as ASCII, so any non-ASCII character is written back as '?'.
-				bfs = Encoding.ASCII.GetBytes (tr.ReadToEnd ());
+				// Text is re-encoded as UTF-8, the encoding the writer uses.
+				bfs = Encoding.UTF8.GetBytes (tr.ReadToEnd ());
 				st.Close ();
 
 				st = new FileStream (filename, FileMode.Create);
