@@ -78,7 +78,7 @@ namespace SelvoNia
 		// ---------------------------------------------------------------------------
 		public static string[] EnumerateDevicesFriendlyName (string ClassName)
 		{
-			UInt32 any_const			= 0;
+			UInt32 guidCount			= 0;
 			Guid guid					= Guid.Empty;
 			Guid [] guids				= new Guid[1];
 			IntPtr hInfoSet; 
@@ -89,12 +89,12 @@ namespace SelvoNia
 			// detect number of guids needed to investigate
 			// there eventually could be several guids describing the same device class
 			bool success;
-			// First call with buffer size 0 only asks how many GUIDs exist; any_const is both the
+			// First call with buffer size 0 only asks how many GUIDs exist; guidCount is both the
 			// size passed in and the count written back.
-			success = SetupDiClassGuidsFromNameA (ClassName, ref guids [0], any_const, ref any_const);
+			success = SetupDiClassGuidsFromNameA (ClassName, ref guids [0], guidCount, ref guidCount);
 
 			// no devices detected - at all 
-			if (any_const == 0)
+			if (guidCount == 0)
 			{
 				// Returns null, not an empty array, when the class name is unknown.
 				return null; 
@@ -105,13 +105,13 @@ namespace SelvoNia
 			if (!success)
 			{
 				// second stop - if there more than one guid found
-				guids = new Guid [any_const];
+				guids = new Guid [guidCount];
 				// Second call with an array sized to the reported count; it is skipped when
 				// exactly one GUID fit the first call.
-				success = SetupDiClassGuidsFromNameA (ClassName, ref guids [0], any_const, ref any_const);
+				success = SetupDiClassGuidsFromNameA (ClassName, ref guids [0], guidCount, ref guidCount);
 				
 				// fatal error - GUIDs do not exist
-				if (!success || any_const == 0)
+				if (!success || guidCount == 0)
 				{
 					return null;
 				}

@@ -6,7 +6,7 @@ namespace MELTAZA.Vienna.MelriRex
         #region Members
         
         private DeviceTimingStruct timings;
-        private string[] bluetoothName;
+        private string[] bluetoothIdString;
         private int[] bluetoothAssignedNum;
        
         #endregion Members
@@ -34,8 +34,8 @@ namespace MELTAZA.Vienna.MelriRex
 
         public string[] BluetoothIdString
         {
-            get { return bluetoothName; }
-            set { bluetoothName = value; }
+            get { return bluetoothIdString; }
+            set { bluetoothIdString = value; }
         }
 
         public int[] BluetoothAssignedNum

@@ -57,13 +57,13 @@ namespace MELTAZA.Vienna.MelriRex
         /// <param name="cmd">The command to use when communicating with the dongle</param>
         /// <param name="acceptedAfterEcho">Indicates whether the command accepted code is returned by the dongle directly after a successful command echo or directly after the command itself </param>
         /// <param name="cmdAccepted">The expected return code for this command if accepted by the bluetooth dongle</param>
-        /// <param name="exptectedFb">The expected string feedback by the dongle for this command</param>
+        /// <param name="expectedFb">The expected string feedback by the dongle for this command</param>
         /// <param name="timeout">The timeout to use for this command</param>
-        public DongleCommand(string cmd, bool acceptedAfterEcho, string cmdAccepted, string exptectedFb, int timeout)
+        public DongleCommand(string cmd, bool acceptedAfterEcho, string cmdAccepted, string expectedFb, int timeout)
         {
             this.Cmd = cmd;
             this.CmdAccepted = cmdAccepted;
-            this.ExpectedFb = exptectedFb;
+            this.ExpectedFb = expectedFb;
             this.Timeout = timeout;
             this.AcceptedAfterEcho = acceptedAfterEcho;
         }

@@ -272,7 +272,7 @@ namespace MELTAZA.Vienna.MelriRex
 			byte[][] frames = dongleCmd.SeparateFrames(data);
 			for (int i = 0; i < frames.Length; i++)
 			{
-				ProcessDongleFeedback1(frames[i]);
+				ProcessDongleFrame(frames[i]);
 			}
 		}
 
@@ -280,7 +280,7 @@ namespace MELTAZA.Vienna.MelriRex
 		/// Frames are parsed under lock(this), the same lock Disconnect and the timeout handler
 		/// take.
 		/// </summary>
-		public void ProcessDongleFeedback1(byte[] data)
+		public void ProcessDongleFrame(byte[] data)
 		{
 			lock (this)
 			{
@@ -909,7 +909,7 @@ namespace MELTAZA.Vienna.MelriRex
 
 		/// <summary>
 		/// The timeout handler takes lock(this) too, so it does not overlap with
-		/// ProcessDongleFeedback1.
+		/// ProcessDongleFrame.
 		/// </summary>
 		void dongleCmd_CmdTimeoutTick(object sender, EventArgs e)
 		{

@@ -12,9 +12,9 @@ namespace MELTAZA.Vienna.MelriRex.Common
 	{
 		private const string STD_FILE_NAME			= @"MelriRexLog.log";
 		/// <summary>
-		/// Despite the name this is bytes: 5 * 1024 * 1024 = 5,242,880.
+		/// In bytes: 5 * 1024 * 1024 = 5,242,880.
 		/// </summary>
-		private const int STD_LOG_FILE_SIZE_KB		= 5 * 1024 * 1024; // do not change to reflect 5MB
+		private const int STD_LOG_FILE_SIZE		= 5 * 1024 * 1024; // do not change to reflect 5MB
 
 		//............................................
 		// necessary to periodically flush the log
@@ -166,7 +166,7 @@ namespace MELTAZA.Vienna.MelriRex.Common
 			FileInfo fi = new FileInfo(filename);
 
 			// check if file is beyond 5MB
-			if (fi.Length > STD_LOG_FILE_SIZE_KB)
+			if (fi.Length > STD_LOG_FILE_SIZE)
 			{ 
 				Stream st = null;
 				byte [] bfs;
@@ -183,7 +183,7 @@ namespace MELTAZA.Vienna.MelriRex.Common
 
 				// Keeps the newest bytes: a 6,000,000-byte file drops its first 757,120 bytes and
 				// keeps the last 5,242,880.
-				int keepLength = Math.Min (bfs.Length, STD_LOG_FILE_SIZE_KB);
+				int keepLength = Math.Min (bfs.Length, STD_LOG_FILE_SIZE);
 				st.Write (bfs, bfs.Length - keepLength, keepLength);
 
 				st.Close ();
