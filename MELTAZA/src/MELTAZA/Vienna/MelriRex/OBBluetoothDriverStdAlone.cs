@@ -252,7 +252,7 @@ namespace MELTAZA.Vienna.MelriRex
 					DongleCommand cmd = DongleCommands.CallAddress;
 					// Puts the real address in place of the "BluetoothAddress" placeholder in the
 					// command text.
-					cmd.Cmd = cmd.Cmd.Replace("BluetoothAddress", device.Address);
+					cmd.Cmd = cmd.Cmd.Replace(DongleCommands.AddrPlaceHolder, device.Address);
 
 					dongleCmd.SelectedDevice = device;
 
@@ -332,7 +332,7 @@ namespace MELTAZA.Vienna.MelriRex
 										else
 										{
 											DongleCommand cmd = DongleCommands.AuthentificationPin;
-											cmd.Cmd = cmd.Cmd.Replace("Pin", drv.PortSettings.BluetoothAuthPin);
+											cmd.Cmd = cmd.Cmd.Replace(DongleCommands.PinPlaceHolder, drv.PortSettings.BluetoothAuthPin);
 											SendCmdToBTDongle(cmd);
 										}
 										// Sending the authentication command sets CmdSent. Setting
@@ -432,7 +432,7 @@ namespace MELTAZA.Vienna.MelriRex
 										SetConnectionState(ConnectionState.BT_CallingDevice);
 
 										DongleCommand cmd = DongleCommands.CallAddress;
-										cmd.Cmd = cmd.Cmd.Replace("BluetoothAddress", drv.PortSettings.BluetoothAddress);
+										cmd.Cmd = cmd.Cmd.Replace(DongleCommands.AddrPlaceHolder, drv.PortSettings.BluetoothAddress);
 										SendCmdToBTDongle(cmd);
 									}
 									else
@@ -464,7 +464,7 @@ namespace MELTAZA.Vienna.MelriRex
 							case (DongleCmdStatus.CmdEchoReceived):
 								if (dongleCmd.CheckCmdAccepted())
 								{
-									if (dongleCmd.Feedback.Tmp[0] == "INQUIRY_PARTIAL")
+									if (dongleCmd.Feedback.Tmp[0] == DongleCommands.InquiryPartial)
 									{
 										dongleCmd.TmpCnt1++;
 									}
@@ -482,11 +482,11 @@ namespace MELTAZA.Vienna.MelriRex
 									case (0):
 										// Before "INQUIRY", several "INQUIRY_PARTIAL" commands and
 										// possibly a "SYNTAX ERROR" (weird...) were sent
-										if (dongleCmd.Feedback.Tmp[0] == "INQUIRY_PARTIAL")
+										if (dongleCmd.Feedback.Tmp[0] == DongleCommands.InquiryPartial)
 										{
 											dongleCmd.TmpCnt1++;
 										}
-										else if (dongleCmd.Feedback.Tmp[0] == "INQUIRY")
+										else if (dongleCmd.Feedback.Tmp[0] == DongleCommands.Inquiry)
 										{
 											// "INQUIRY" signals end of feedback
 											dongleCmd.ProcessingState = 1;
@@ -508,7 +508,7 @@ namespace MELTAZA.Vienna.MelriRex
 									case (1):
 										// Now bluetooth addresses are returned, 
 										// they have to be checked for beeing BionicLinks
-										if (dongleCmd.Feedback.Tmp[0] == "INQUIRY")
+										if (dongleCmd.Feedback.Tmp[0] == DongleCommands.Inquiry)
 										{
 											string devCoD = "";
 											// Only three-part lines "INQUIRY addr cod" are taken.
@@ -546,7 +546,7 @@ namespace MELTAZA.Vienna.MelriRex
 												dongleCmd.Reset();
 
 												DongleCommand cmd = DongleCommands.GetName;
-												cmd.Cmd = cmd.Cmd.Replace("BluetoothAddress", dongleCmd.BluetoothAddrs[0]);
+												cmd.Cmd = cmd.Cmd.Replace(DongleCommands.AddrPlaceHolder, dongleCmd.BluetoothAddrs[0]);
 												// AddressesProcessed is one-based: it counts the
 												// name request already sent, so
 												// BluetoothAddrs[AddressesProcessed - 1] is the
@@ -583,7 +583,7 @@ namespace MELTAZA.Vienna.MelriRex
 								// The expected reply has the address that was queried put in its
 								// place, so replies for other addresses are not counted as a
 								// match.
-								lastAddressParam = lastAddressParam.Replace("BluetoothAddress", dongleCmd.BluetoothAddrs[dongleCmd.AddressesProcessed - 1]);
+								lastAddressParam = lastAddressParam.Replace(DongleCommands.AddrPlaceHolder, dongleCmd.BluetoothAddrs[dongleCmd.AddressesProcessed - 1]);
                                 
 								if (dongleCmd.CheckFeedback(lastAddressParam, 2) == true)
 								{
@@ -640,7 +640,7 @@ namespace MELTAZA.Vienna.MelriRex
 											SetConnectionState(ConnectionState.BT_CallingDevice);
 
 											DongleCommand cmd = DongleCommands.CallAddress;
-											cmd.Cmd = cmd.Cmd.Replace("BluetoothAddress", dongleCmd.SelectedDevice.Address);
+											cmd.Cmd = cmd.Cmd.Replace(DongleCommands.AddrPlaceHolder, dongleCmd.SelectedDevice.Address);
 
 											SendCmdToBTDongle(cmd);
 										}
@@ -667,7 +667,7 @@ namespace MELTAZA.Vienna.MelriRex
 										// get next address
 										DongleCommand cmd = DongleCommands.GetName;
 										dongleCmd.AddressesProcessed++;
-										cmd.Cmd = cmd.Cmd.Replace("BluetoothAddress", dongleCmd.BluetoothAddrs[dongleCmd.AddressesProcessed - 1]);
+										cmd.Cmd = cmd.Cmd.Replace(DongleCommands.AddrPlaceHolder, dongleCmd.BluetoothAddrs[dongleCmd.AddressesProcessed - 1]);
 										SendCmdToBTDongle(cmd);
 									}
 								}
@@ -757,7 +757,7 @@ namespace MELTAZA.Vienna.MelriRex
 									{
 
 										string lastAddressParam = dongleCmd.LastCmd.ExpectedFb;
-										lastAddressParam = lastAddressParam.Replace("BluetoothAddress", dongleCmd.SelectedDevice.Address);
+										lastAddressParam = lastAddressParam.Replace(DongleCommands.AddrPlaceHolder, dongleCmd.SelectedDevice.Address);
 
 										// try to connect
 										if (dongleCmd.CheckFeedback(lastAddressParam))
@@ -811,7 +811,7 @@ namespace MELTAZA.Vienna.MelriRex
 
 											this.Disconnect();
 										}
-										else if (dongleCmd.CheckFeedbackFullString("bionic_link"))
+										else if (dongleCmd.CheckFeedbackFullString(DongleCommands.BionicLink))
 										{
 											dongleCmd.Reset();
 
@@ -1143,7 +1143,7 @@ namespace MELTAZA.Vienna.MelriRex
 							SetConnectionState(ConnectionState.BT_CallingDevice);
 
 							DongleCommand cmd = DongleCommands.CallAddress;
-							cmd.Cmd = cmd.Cmd.Replace("BluetoothAddress", drv.PortSettings.BluetoothAddress);
+							cmd.Cmd = cmd.Cmd.Replace(DongleCommands.AddrPlaceHolder, drv.PortSettings.BluetoothAddress);
 
 							dongleCmd.Reset();
 
