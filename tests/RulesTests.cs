@@ -9,7 +9,7 @@ using Xunit;
 namespace MELTAZA.Tests
 {
     /// <summary>
-    /// The small rules that the jobs rest on
+    /// The small rules that the driver and the adapter access rest on
     /// </summary>
     public class RulesTests
     {

@@ -79,7 +79,6 @@ namespace SelvoNia
 		public static string[] EnumerateDevicesFriendlyName (string ClassName)
 		{
 			UInt32 guidCount			= 0;
-			Guid guid					= Guid.Empty;
 			Guid [] guids				= new Guid[1];
 			IntPtr hInfoSet; 
 			SP_DEVINFO_DATA DevInfoData = new SP_DEVINFO_DATA ();

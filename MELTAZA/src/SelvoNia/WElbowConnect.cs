@@ -134,7 +134,7 @@ namespace SelvoNia
 
 		public bool SetObserver(IntPtr hWnd)
 		{
-			int nErrCode = WElbowConnect.MyDllSetObserver(hWnd, (byte)0);
+			int nErrCode = WElbowConnect.MyDllSetObserver(hWnd, 0);
 			
 			ShowError(nErrCode);
 

@@ -133,8 +133,7 @@ namespace MELTAZA.Vienna.ElbSftDetails
 
         public string GetTranslationEx(OBTranslation oTransApp, int nCode, string strDefault)
         {
-            string sRet = GetTranslation(oTransApp, nCode, strDefault);
-            return sRet;
+            return GetTranslation(oTransApp, nCode, strDefault);
         }
 
         #endregion

@@ -19,8 +19,7 @@ namespace MELTAZA.Vienna.MelriRex
         /// </summary>
         public int CompareTo(BluetoothDevice obj)
         {
-            int ret = String.Compare(this.Name, obj.Name);
-            return ret;
+            return String.Compare(this.Name, obj.Name);
         }
     }
 }

@@ -313,8 +313,7 @@ namespace MELTAZA.Vienna.MelriRex
             // words that would break the length check.
             expectedFeedback = expectedFeedback.Trim();
             string[] words = expectedFeedback.Split(new char[] { ' ' });
-            bool ret = CompareFeedbackStrings(Feedback.Tmp, words);
-            return ret;
+            return CompareFeedbackStrings(Feedback.Tmp, words);
         }
 
         /// <summary>
@@ -326,8 +325,7 @@ namespace MELTAZA.Vienna.MelriRex
             // The ExpectedFb templates in DongleCommands still hold AddrPlaceHolder, so callers
             // that need a real address must substitute it and use the string overload.
             string[] expectedFeedback = LastCmd.ExpectedFb.Split(new char[] { ' ' });
-            bool ret = CompareFeedbackStrings(Feedback.Tmp, expectedFeedback);
-            return ret;
+            return CompareFeedbackStrings(Feedback.Tmp, expectedFeedback);
         }
 
         /// <summary>
@@ -342,8 +340,7 @@ namespace MELTAZA.Vienna.MelriRex
             string[] words = expectedFeedback.Split(new char[] { ' ' });
             // Prefix match: with numItems 2, "CALL 0" matches a frame "CALL 0 xyz"; numItems 0
             // falls back to a full-length comparison.
-            bool ret = CompareFeedbackStrings(Feedback.Tmp, words, numItems);
-            return ret;
+            return CompareFeedbackStrings(Feedback.Tmp, words, numItems);
         }
 
         /// <summary>
