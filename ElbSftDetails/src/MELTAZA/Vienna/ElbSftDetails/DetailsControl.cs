@@ -33,12 +33,12 @@ namespace MELTAZA.Vienna.ElbSftDetails
 		private System.Windows.Forms.TableLayoutPanel tableLayoutPanelUDI;
 		private System.Windows.Forms.TableLayoutPanel tableLayoutPanelREF;
 		private System.Windows.Forms.PictureBox PictureBoxUDI;
-		private System.Windows.Forms.PictureBox pictureBox1;
+		private System.Windows.Forms.PictureBox pictureBoxREF;
 		public Label LabelUDI;
 		public Label LabelPkz;
 		public Label LabelProdDate;
 		public Label LabelLicense;
-		private PictureBox pictureBox2;
+		private PictureBox pictureBoxMedicalDevice;
 
 		public DetailsControl()
 		{
@@ -88,8 +88,8 @@ namespace MELTAZA.Vienna.ElbSftDetails
 			this.PictureBoxCE = new System.Windows.Forms.PictureBox();
 			this.pictureBoxBook = new System.Windows.Forms.PictureBox();
 			this.PictureBoxWhiteFactory = new System.Windows.Forms.PictureBox();
-			this.pictureBox1 = new System.Windows.Forms.PictureBox();
-			this.pictureBox2 = new System.Windows.Forms.PictureBox();
+			this.pictureBoxREF = new System.Windows.Forms.PictureBox();
+			this.pictureBoxMedicalDevice = new System.Windows.Forms.PictureBox();
 			this.tableLayoutPanelMain.SuspendLayout();
 			this.tableLayoutPanelUDI.SuspendLayout();
 			this.TableLayoutPanelSymbols.SuspendLayout();
@@ -99,8 +99,8 @@ namespace MELTAZA.Vienna.ElbSftDetails
 			((System.ComponentModel.ISupportInitialize)(this.PictureBoxCE)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBoxBook)).BeginInit();
 			((System.ComponentModel.ISupportInitialize)(this.PictureBoxWhiteFactory)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).BeginInit();
-			((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.pictureBoxREF)).BeginInit();
+			((System.ComponentModel.ISupportInitialize)(this.pictureBoxMedicalDevice)).BeginInit();
 			this.SuspendLayout();
 			// 
 			// tableLayoutPanelMain
@@ -120,7 +120,7 @@ namespace MELTAZA.Vienna.ElbSftDetails
 			this.tableLayoutPanelMain.Controls.Add(this.LabelProduct, 0, 0);
 			this.tableLayoutPanelMain.Controls.Add(this.tableLayoutPanelREF, 0, 2);
 			this.tableLayoutPanelMain.Controls.Add(this.LabelLicense, 0, 1);
-			this.tableLayoutPanelMain.Controls.Add(this.pictureBox2, 1, 0);
+			this.tableLayoutPanelMain.Controls.Add(this.pictureBoxMedicalDevice, 1, 0);
 			this.tableLayoutPanelMain.Font = new System.Drawing.Font("Arial", 9F, System.Drawing.FontStyle.Regular, System.Drawing.GraphicsUnit.Point, ((byte)(0)));
 			this.tableLayoutPanelMain.Location = new System.Drawing.Point(0, 0);
 			this.tableLayoutPanelMain.Name = "tableLayoutPanelMain";
@@ -295,7 +295,7 @@ namespace MELTAZA.Vienna.ElbSftDetails
 			this.tableLayoutPanelREF.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Absolute, 30F));
 			this.tableLayoutPanelREF.ColumnStyles.Add(new System.Windows.Forms.ColumnStyle(System.Windows.Forms.SizeType.Percent, 100F));
 			this.tableLayoutPanelREF.Controls.Add(this.LabelPkz, 1, 0);
-			this.tableLayoutPanelREF.Controls.Add(this.pictureBox1, 0, 0);
+			this.tableLayoutPanelREF.Controls.Add(this.pictureBoxREF, 0, 0);
 			this.tableLayoutPanelREF.Dock = System.Windows.Forms.DockStyle.Fill;
 			this.tableLayoutPanelREF.Location = new System.Drawing.Point(0, 57);
 			this.tableLayoutPanelREF.Margin = new System.Windows.Forms.Padding(0);
@@ -391,28 +391,28 @@ namespace MELTAZA.Vienna.ElbSftDetails
 			this.PictureBoxWhiteFactory.TabIndex = 2;
 			this.PictureBoxWhiteFactory.TabStop = false;
 			// 
-			// pictureBox1
+			// pictureBoxREF
 			// 
-			this.pictureBox1.Image = global::ElbSftDetails.AboutResources.REF;
-			this.pictureBox1.Location = new System.Drawing.Point(0, 0);
-			this.pictureBox1.Margin = new System.Windows.Forms.Padding(0);
-			this.pictureBox1.Name = "pictureBox1";
-			this.pictureBox1.Size = new System.Drawing.Size(30, 19);
-			this.pictureBox1.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
-			this.pictureBox1.TabIndex = 0;
-			this.pictureBox1.TabStop = false;
+			this.pictureBoxREF.Image = global::ElbSftDetails.AboutResources.REF;
+			this.pictureBoxREF.Location = new System.Drawing.Point(0, 0);
+			this.pictureBoxREF.Margin = new System.Windows.Forms.Padding(0);
+			this.pictureBoxREF.Name = "pictureBoxREF";
+			this.pictureBoxREF.Size = new System.Drawing.Size(30, 19);
+			this.pictureBoxREF.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
+			this.pictureBoxREF.TabIndex = 0;
+			this.pictureBoxREF.TabStop = false;
 			// 
-			// pictureBox2
+			// pictureBoxMedicalDevice
 			// 
-			this.pictureBox2.Image = global::ElbSftDetails.AboutResources.EU_2017__745_MDR__Medical_Device_Zeichenfläche_1;
-			this.pictureBox2.Location = new System.Drawing.Point(245, 0);
-			this.pictureBox2.Margin = new System.Windows.Forms.Padding(0);
-			this.pictureBox2.Name = "pictureBox2";
-			this.tableLayoutPanelMain.SetRowSpan(this.pictureBox2, 2);
-			this.pictureBox2.Size = new System.Drawing.Size(60, 40);
-			this.pictureBox2.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
-			this.pictureBox2.TabIndex = 18;
-			this.pictureBox2.TabStop = false;
+			this.pictureBoxMedicalDevice.Image = global::ElbSftDetails.AboutResources.EU_2017__745_MDR__Medical_Device_Zeichenfläche_1;
+			this.pictureBoxMedicalDevice.Location = new System.Drawing.Point(245, 0);
+			this.pictureBoxMedicalDevice.Margin = new System.Windows.Forms.Padding(0);
+			this.pictureBoxMedicalDevice.Name = "pictureBoxMedicalDevice";
+			this.tableLayoutPanelMain.SetRowSpan(this.pictureBoxMedicalDevice, 2);
+			this.pictureBoxMedicalDevice.Size = new System.Drawing.Size(60, 40);
+			this.pictureBoxMedicalDevice.SizeMode = System.Windows.Forms.PictureBoxSizeMode.CenterImage;
+			this.pictureBoxMedicalDevice.TabIndex = 18;
+			this.pictureBoxMedicalDevice.TabStop = false;
 			// 
 			// DetailsControl
 			// 
@@ -436,8 +436,8 @@ namespace MELTAZA.Vienna.ElbSftDetails
 			((System.ComponentModel.ISupportInitialize)(this.PictureBoxCE)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.pictureBoxBook)).EndInit();
 			((System.ComponentModel.ISupportInitialize)(this.PictureBoxWhiteFactory)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(this.pictureBox1)).EndInit();
-			((System.ComponentModel.ISupportInitialize)(this.pictureBox2)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.pictureBoxREF)).EndInit();
+			((System.ComponentModel.ISupportInitialize)(this.pictureBoxMedicalDevice)).EndInit();
 			this.ResumeLayout(false);
 
 		}
