@@ -71,7 +71,7 @@ namespace MELTAZA.Vienna.MelriRex
 
             // Init Device settings
             deviceSettings = new DeviceConfig();
-            // The two arrays are separate properties; the shown code does not check that they have
+            // The two arrays are separate properties; nothing checks that they have
             // the same length.
             deviceSettings.BluetoothIdString = new string[] { "DynamicArm" };
             deviceSettings.BluetoothAssignedNum = new int[] { 0x1F00 };

@@ -135,7 +135,7 @@ namespace MELTAZA.Vienna.MelriRex.Common
 		//--------------------------------------------------------------------------------------
 		public void Log (string text)
 		{
-			// The live flag is taken by the full overload but the shown body does not read it.
+			// The live flag is taken by the full overload but its body does not read it.
 			Log (text, true, true);
 		}
 
